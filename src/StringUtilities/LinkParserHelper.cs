@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using TalmeRia;
+
+namespace TalmeRia.StringUtilities
+{
+    public class LinkParserHelper
+    {
+        public Regex LinkParser = new Regex(
+            @"\b(?:https?://|www\.)\S+\b",
+            RegexOptions.Compiled | RegexOptions.IgnoreCase);
+
+
+        public List<string> MatchList { get; set; }
+
+        public string UpdatedText { get; set; }
+
+        /// <summary>
+        /// Get List of URLs
+        /// </summary>
+        /// <param name="input"></param>
+        public LinkParserHelper(string input)
+        {
+            MatchList = new List<string>();
+            foreach (var item in LinkParser.Matches(input))
+            {
+                MatchList.Add(item.ToString());
+            }
+
+
+        }
+
+        /// <summary>
+        /// Get List of URLs and optionally update text with URL Anchor Tags
+        /// </summary>
+        /// <param name="input"></param>
+        /// <param name="updateText"></param>
+        public LinkParserHelper(string input, bool updateText)
+        {
+            UpdatedText = input;
+            MatchList = new List<string>();
+            foreach (var item in LinkParser.Matches(input))
+            {
+                MatchList.Add(item.ToString());
+            }
+
+            if (MatchList.Any() & updateText)
+            {
+                foreach (var item in MatchList)
+                {
+                    var anchorRender = "<a href=\"" + item + "\" class=\"text-break\" target=\"_blank\" rel=\"noopener noreferrer\">" + item + "</a>";
+                    UpdatedText = UpdatedText.Replace(item, anchorRender);
+                }
+            }
+
+
+        }
+    }
+}
