@@ -325,7 +325,7 @@ namespace TalmeRia.StringUtilities
         {
             // Inserts a space before each capital that starts a new word, keeping runs of capitals
             // together: "HTMLParser" gives "HTML Parser".
-            return Regex.Replace(str, @"(\B[A-Z]+?(?=[A-Z][^A-Z])|\B[A-Z]+?(?=[^A-Z]))", " $1");
+            return Regex.Replace(str, @"(\B(?<![A-Z])[A-Z]+?(?=[A-Z][^A-Z])|\B[A-Z](?=[^A-Z]))", " $1");
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace UtilityParsers
     {
         public static bool DateIsBetweenDates(DateTimeOffset referenceDate, DateTimeOffset startDate, DateTimeOffset endDate)
         {
-            return startDate.DateTime <= referenceDate.Date && endDate.Date >= referenceDate.Date;
+            return startDate.Date <= referenceDate.Date && endDate.Date >= referenceDate.Date;
         }
 
         public static DateTimeOffset GetMidMonth(DateTimeOffset monthDate)
@@ -75,7 +75,7 @@ namespace UtilityParsers
 
         public static DateTimeOffset GetBeginningOfNovemeberLastYear(DateTimeOffset date)
         {
-            return new DateTimeOffset(date.Year - 1, 11, 30, 23, 59, 59, date.Offset);
+            return new DateTimeOffset(date.Year - 1, 11, 1, 0, 0, 0, date.Offset);
         }
 
         public static DateTimeOffset GetBeginningOfTheYear(DateTimeOffset date)
