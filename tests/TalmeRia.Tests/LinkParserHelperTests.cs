@@ -1,0 +1,27 @@
+using TalmeRia.StringUtilities;
+using Xunit;
+
+namespace TalmeRia.Tests
+{
+    public class LinkParserHelperTests
+    {
+        private const string Text = "see https://example.com/x and www.foo.org.";
+
+        [Fact]
+        public void LinksAreListedAndWrappedInAnchors()
+        {
+            var helper = new LinkParserHelper(Text, true);
+
+            Assert.Equal(new[] { "https://example.com/x", "www.foo.org" }, helper.MatchList);
+            Assert.Equal("see <a href=\"https://example.com/x\" class=\"text-break\" target=\"_blank\" rel=\"noopener noreferrer\">https://example.com/x</a>"
+                + " and <a href=\"www.foo.org\" class=\"text-break\" target=\"_blank\" rel=\"noopener noreferrer\">www.foo.org</a>.", helper.UpdatedText);
+        }
+
+        [Fact]
+        public void TextIsLeftAsItIsUnlessAsked()
+        {
+            Assert.Equal(new[] { "https://example.com/x", "www.foo.org" }, new LinkParserHelper(Text).MatchList);
+            Assert.Equal(Text, new LinkParserHelper(Text, false).UpdatedText);
+        }
+    }
+}

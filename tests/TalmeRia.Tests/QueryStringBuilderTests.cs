@@ -1,0 +1,14 @@
+using TalmeRia.StringUtilities;
+using Xunit;
+
+namespace TalmeRia.Tests
+{
+    public class QueryStringBuilderTests
+    {
+        [Fact]
+        public void AddJoinsParametersAfterOneQuestionMark()
+        {
+            Assert.Equal("http://x/api?a=1&b=c", new QueryStringBuilder("http://x/api").Add("a", 1).Add("b", "c").ToString());
+        }
+    }
+}
