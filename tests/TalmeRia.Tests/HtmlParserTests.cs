@@ -10,9 +10,6 @@ namespace TalmeRia.Tests
 {
     public class HtmlParserTests
     {
-        private const string Sanitized = "<div name=\"wrapper\"><div>x()</div><p>hi</p><a title=\"t\">l</a>"
-            + "<iframe src=\"https://player.vimeo.com/v\"></iframe><div src=\"https://evil.test\"></div><div>b</div></div>";
-
         [Fact]
         public void SanitizeDisarmsScriptsAndUnknownTags()
         {
@@ -20,7 +17,8 @@ namespace TalmeRia.Tests
                 + "<a href=\"javascript:alert(1)\" title=\"t\">l</a><iframe src=\"https://player.vimeo.com/v\"></iframe>"
                 + "<iframe src=\"https://evil.test\"></iframe><blink>b</blink>");
 
-            Assert.Equal(Sanitized, result);
+            Assert.Equal("<div name=\"wrapper\"><div>x()</div><p>hi</p><a title=\"t\">l</a>"
+                + "<iframe src=\"https://player.vimeo.com/v\"></iframe><div src=\"https://evil.test\"></div><div>b</div></div>", result);
         }
 
         [Fact]
