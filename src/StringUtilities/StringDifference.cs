@@ -31,14 +31,14 @@ namespace TalmeRia.StringUtilities
         public static string GetTextBeforeIndex(string s, int index, int borderSize)
         {
             var start = Math.Max(0, index - borderSize);
-            var end = Math.Max(0, Math.Min(index, s.Length - 1));
+            var end = Math.Max(0, Math.Min(index, s.Length));
             return s.Substring(start, end - start);
         }
 
         public static string GetTextAfterIndex(string s, int index, int borderSize)
         {
             if (s.Length == 0) return "";
-            var start = Math.Max(0, Math.Min(index + 1, s.Length - 1));
+            var start = Math.Max(0, Math.Min(index + 1, s.Length));
             var end = Math.Max(0, Math.Min(Math.Max(start, start + borderSize - 1), s.Length - 1));
             var len = end - start + 1;
             return s.Substring(start, len);

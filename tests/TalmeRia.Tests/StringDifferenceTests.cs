@@ -14,6 +14,13 @@ namespace TalmeRia.Tests
         }
 
         [Fact]
+        public void FirstDifferenceAtTheEndRepeatsNoCharacter()
+        {
+            Assert.Equal("At index 4: 'hell[o]' vs 'hell[x]'", FirstDifference("hello", "hellx"));
+            Assert.Equal("At index 5: 'hello[]' vs 'hello[ ]world'", FirstDifference("hello", "hello world"));
+        }
+
+        [Fact]
         public void EditDistanceCountsInsertsDeletesAndChanges()
         {
             Assert.Equal(3, ComputeStringDifference("kitten", "sitting"));
