@@ -5,25 +5,21 @@ namespace TalmeRia
 {
     public static class PerformanceStopwatch
     {
-        private static readonly Stopwatch Stopwatch = new Stopwatch();
-
         public static long TimeThis<T>(Func<T> func)
         {
-            Stopwatch.Start();
+            var stopwatch = Stopwatch.StartNew();
             func();
-            Stopwatch.Stop();
-            var result = Stopwatch.ElapsedMilliseconds;
-            Stopwatch.Reset();
+            stopwatch.Stop();
+            var result = stopwatch.ElapsedMilliseconds;
             return result;
         }
 
         public static long TimeThis(Action action)
         {
-            Stopwatch.Start();
+            var stopwatch = Stopwatch.StartNew();
             action();
-            Stopwatch.Stop();
-            var result = Stopwatch.ElapsedMilliseconds;
-            Stopwatch.Reset();
+            stopwatch.Stop();
+            var result = stopwatch.ElapsedMilliseconds;
             return result;        
         }
     }

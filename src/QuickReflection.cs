@@ -104,7 +104,7 @@ namespace TalmeRia
                         || targetComparable.CompareTo(sourceComparable) != 0;
                 }
 
-                if (isModified)
+                if (isModified && targetSetter != null)
                 {
                     var value = sourceGetter.Invoke(source, null);
                     targetSetter.Invoke(target, new[] { value });
@@ -242,7 +242,7 @@ namespace TalmeRia
 
         public static void ExecuteParameterlessPublicMethod(Type type, string methodName)
         {
-            var methodInfo = type.BaseType.GetMethod(methodName);
+            var methodInfo = type.GetMethod(methodName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy);
             var methodInvoker = (Action)Delegate.CreateDelegate(typeof(Action), null, methodInfo);
             methodInvoker.DynamicInvoke();
         }

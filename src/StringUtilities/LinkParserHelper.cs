@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using TalmeRia;
 
@@ -48,11 +49,12 @@ namespace TalmeRia.StringUtilities
 
             if (MatchList.Any() & updateText)
             {
-                foreach (var item in MatchList)
+                UpdatedText = LinkParser.Replace(input, match =>
                 {
-                    var anchorRender = "<a href=\"" + item + "\" class=\"text-break\" target=\"_blank\" rel=\"noopener noreferrer\">" + item + "</a>";
-                    UpdatedText = UpdatedText.Replace(item, anchorRender);
-                }
+                    var item = WebUtility.HtmlEncode(match.Value);
+                    var href = (item.StartsWith("www.", StringComparison.OrdinalIgnoreCase) ? "http://" : "") + item;
+                    return "<a href=\"" + href + "\" class=\"text-break\" target=\"_blank\" rel=\"noopener noreferrer\">" + item + "</a>";
+                });
             }
 
 

@@ -1,3 +1,4 @@
+using System;
 using System.Text;
 
 namespace TalmeRia.StringUtilities
@@ -29,7 +30,7 @@ namespace TalmeRia.StringUtilities
     {
         public static QueryStringBuilder Add<T>(this QueryStringBuilder qb, string paramName, T value)
         {
-            qb.Append(string.Format("{0}={1}", paramName, value));
+            qb.Append(string.Format("{0}={1}", paramName, Uri.EscapeDataString(Convert.ToString(value))));
 
             return qb;
         }

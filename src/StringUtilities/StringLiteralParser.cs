@@ -53,7 +53,7 @@ namespace TalmeRia.StringUtilities
                 }
                 else
                 {
-                    isEscaped = (c == '\\');
+                    isEscaped = !isEscaped && (c == '\\');
                     curString.AddChar(c);
                 }
             }

@@ -10,7 +10,7 @@ namespace TalmeRia.StringUtilities
             // Matches an open tag that is directly followed by its own closing tag on one
             // CRLF-terminated line. The backreference \2 requires the closing tag to repeat the
             // full opening text.
-            const string pattern = @"^(\s*)<(.*)>(<\/\2>.*)\r\n";
+            const string pattern = @"^([ \t]*)<(.*)>(<\/\2>.*)\r\n";
             string replaced = Regex.Replace(s,
                 pattern,
                 new MatchEvaluator(ReformatTwoLinesDelegate),

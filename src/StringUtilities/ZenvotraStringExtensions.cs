@@ -39,7 +39,7 @@ namespace TalmeRia.StringUtilities
             }
             else if(stripped.ToLower().Contains("ex"))
             {
-                return $"{stripped.Substring(0, 3)}.{stripped.Substring(3, 3)}.{stripped.Substring(6, 4)} {stripped.Substring(13, 3)}";
+                return $"{stripped.Substring(0, 3)}.{stripped.Substring(3, 3)}.{stripped.Substring(6, 4)} {stripped.Substring(13)}";
             }
             else
             {
@@ -470,7 +470,7 @@ namespace TalmeRia.StringUtilities
         /// </summary>
         public static string ToShortDateString(this DateTimeOffset source)
         {
-            return source.ToString("MM/dd/yyyy");
+            return source.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
         }
 
         public static string GetDisplayName(this Enum enumValue)

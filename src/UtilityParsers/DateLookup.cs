@@ -52,7 +52,7 @@ namespace UtilityParsers
                 0,
                 0,
                 0,
-                TimeSpan.Zero
+                monthDate.Offset
             );
 
             return newDate;

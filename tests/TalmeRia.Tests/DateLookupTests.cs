@@ -22,7 +22,7 @@ namespace TalmeRia.Tests
             Assert.Equal("2024-06-25T00:00:00-05:00", Text(DateLookup.GetTwentyFifthOfTheMonth(Day)));
             Assert.Equal("2024-07-20T00:00:00-05:00", Text(DateLookup.GetTwentiethOfNextMonth(Day)));
             Assert.Equal("2024-05-26T00:00:00-05:00", Text(DateLookup.GetTwentySixthOfMonthBefore(Day)));
-            Assert.Equal("2024-06-30T00:00:00+00:00", Text(DateLookup.GetEndOfMonth(Day)));
+            Assert.Equal("2024-06-30T00:00:00-05:00", Text(DateLookup.GetEndOfMonth(Day)));
             Assert.Equal("2024-06-01T00:00:00-05:00", Text(DateLookup.GetStartOfMonth(Day)));
             Assert.Equal("2024-12-31T23:59:59-05:00", Text(DateLookup.GetEndOfTheYear(Day)));
             Assert.Equal("2024-10-31T23:59:59-05:00", Text(DateLookup.GetEndOfOctoberThisYear(Day)));

@@ -43,6 +43,12 @@ namespace TalmeRia.Tests
         public List<object> Items { get; set; }
     }
 
+    public class FixedNameTarget
+    {
+        public string Name => "Max";
+        public int? Age { get; set; }
+    }
+
     public class IntList : List<int>
     {
     }
@@ -116,6 +122,10 @@ namespace TalmeRia.Tests
 
             Assert.Equal(7, target.Age);
             Assert.Equal("Rex", target.Name);
+
+            var fixedName = new FixedNameTarget();
+            QuickReflection.CopyModifiedProps(source, fixedName);
+            Assert.Equal(3, fixedName.Age);
         }
 
         [Fact]
@@ -138,7 +148,8 @@ namespace TalmeRia.Tests
             var before = Counter.Count;
             QuickReflection.ExecuteParameterlessStaticMethod(typeof(Counter), "Bump");
             QuickReflection.ExecuteParameterlessPublicMethod(typeof(SubCounter), "Bump");
-            Assert.Equal(before + 2, Counter.Count);
+            QuickReflection.ExecuteParameterlessPublicMethod(typeof(Counter), "Bump");
+            Assert.Equal(before + 3, Counter.Count);
         }
 
         [Fact]

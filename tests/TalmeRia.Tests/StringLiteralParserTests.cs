@@ -16,6 +16,14 @@ namespace TalmeRia.Tests
         }
 
         [Fact]
+        public void AnEscapedBackslashLeavesTheClosingQuoteAlone()
+        {
+            var chunks = StringLiteralParser.FindBoundaries("a = 'c:\\\\' + b;");
+
+            Assert.Equal(new[] { "a = ", "'c:\\\\'", " + b;" }, chunks.Select(c => c.ChunkValue));
+        }
+
+        [Fact]
         public void TheOtherQuoteDoesNotCloseALiteral()
         {
             var chunks = StringLiteralParser.FindBoundaries("\"it's\"");

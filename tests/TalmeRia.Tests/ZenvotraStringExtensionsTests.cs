@@ -31,6 +31,7 @@ namespace TalmeRia.Tests
             Assert.Equal("555.123.4567", FancyAssPhoneNumber("(555) 123-4567"));
             Assert.Equal("123.4567", FancyAssPhoneNumber("123-4567"));
             Assert.Equal("555.123.4567 890", FancyAssPhoneNumber("555-123-4567 ext 890"));
+            Assert.Equal("555.123.4567 12", FancyAssPhoneNumber("555-123-4567 ext 12"));
             Assert.Equal("", FancyAssPhoneNumber("12345"));
             Assert.Equal("", FancyAssPhoneNumber(null));
         }
@@ -45,6 +46,19 @@ namespace TalmeRia.Tests
             Assert.False("3-15-2024".ToDateTimeFromShortDate().success);
             Assert.False("0/15/2024".ToDateTimeFromShortDate().success);
             Assert.Equal("03/05/2024", new DateTimeOffset(2024, 3, 5, 23, 0, 0, TimeSpan.FromHours(-5)).ToShortDateString());
+
+            var dotted = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            dotted.DateTimeFormat.DateSeparator = ".";
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = dotted;
+            try
+            {
+                Assert.Equal("03/05/2024", new DateTimeOffset(2024, 3, 5, 0, 0, 0, TimeSpan.Zero).ToShortDateString());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
