@@ -1,5 +1,3 @@
-//VersionCompare.cs
-
 using System;
 
 namespace TalmeRia.StringUtilities

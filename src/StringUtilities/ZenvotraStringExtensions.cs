@@ -1,5 +1,3 @@
-//ZenvotraStringExtensions.cs
-
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
