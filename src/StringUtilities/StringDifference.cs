@@ -98,8 +98,8 @@ namespace TalmeRia.StringUtilities
                 }
 
                 // swap v1 (current row) and v0 (previous row) for next iteration
-                curr = (curr = (curr + 1) % 2);
-                next = (next = (next + 1) % 2);
+                curr = (curr + 1) % 2;
+                next = (next + 1) % 2;
             }
 
             return distances[curr][l2];
@@ -145,8 +145,8 @@ namespace TalmeRia.StringUtilities
                 }
 
                 // swap v1 (current row) and v0 (previous row) for next iteration
-                curr = (curr = (curr + 1) % 2);
-                next = (next = (next + 1) % 2);
+                curr = (curr + 1) % 2;
+                next = (next + 1) % 2;
             }
 
             return distances[curr][l2];
@@ -219,16 +219,16 @@ namespace TalmeRia.StringUtilities
                 // calculate v1 (current row distances) from the previous row v0
                 for (int indexj = 1; indexj <= l2; indexj++)
                 {
-                    double subCost = (CalculateCostFactor(Math.Min(indexi, indexj), midDistance, discountMethod));
-                    var distUpperLeft = distances[curr][indexj] + subCost;
+                    double subCost = CalculateCostFactor(Math.Min(indexi, indexj), midDistance, discountMethod);
+                    var distUpper = distances[curr][indexj] + subCost;
                     var distLeft = distances[next][indexj - 1] + subCost;
-                    var distUpper = distances[curr][indexj - 1] + (s1[indexi - 1].Equals(s2[indexj - 1]) ? 0 : subCost * 1.5 /* making a change is worse than a delete or insert */);
-                    distances[next][indexj] = new[] { distUpperLeft, distLeft, distUpper }.Min();
+                    var distUpperLeft = distances[curr][indexj - 1] + (s1[indexi - 1].Equals(s2[indexj - 1]) ? 0 : subCost * 1.5 /* making a change is worse than a delete or insert */);
+                    distances[next][indexj] = new[] { distUpper, distLeft, distUpperLeft }.Min();
                 }
 
                 // swap v1 (current row) and v0 (previous row) for next iteration
-                curr = (curr = (curr + 1) % 2);
-                next = (next = (next + 1) % 2);
+                curr = (curr + 1) % 2;
+                next = (next + 1) % 2;
             }
 
             return distances[curr][l2];
@@ -271,7 +271,7 @@ namespace TalmeRia.StringUtilities
             // Split the input string into words
             string[] words = System.Text.RegularExpressions.Regex.Split(inputString, @"[^\w'#&]+");
             // Filter and join the words to keep only those not in the wordsToRemove list
-            System.Collections.Generic.List<string> wordsList = new System.Collections.Generic.List<string>();
+            var wordsList = new List<string>();
             for (int i = 0; i < words.Length; i++)
             {
                 if (words[i].StartsWith("#"))
