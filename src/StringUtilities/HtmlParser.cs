@@ -69,25 +69,25 @@ namespace TalmeRia.StringUtilities
             if (source.CountOccurrences("<div name=\"wrapper\">") > 0)
             {
                 doc.LoadHtml(source);
-                var divs = doc.DocumentNode.Descendants().FirstOrDefault(n => n.NodeType == HtmlNodeType.Element &&
+                var wrapper = doc.DocumentNode.Descendants().FirstOrDefault(n => n.NodeType == HtmlNodeType.Element &&
                                                                             n.Name == "div" &&
                                                                             !(n.Attributes.Count(nd => {
                                                                                 return nd.Name == "name" &&
                                                                                     nd.Value == "wrapper";
                                                                             }) < 1));
-                while (divs != null)
+                while (wrapper != null)
                 {
-                    if (divs.InnerHtml.StartsWith("\r\n"))
+                    if (wrapper.InnerHtml.StartsWith("\r\n"))
                     {
-                        divs.InnerHtml = divs.InnerHtml.Remove(0, 2);
+                        wrapper.InnerHtml = wrapper.InnerHtml.Remove(0, 2);
                     }
-                    if (divs.InnerHtml.EndsWith("\r\n"))
+                    if (wrapper.InnerHtml.EndsWith("\r\n"))
                     {
-                        divs.InnerHtml = divs.InnerHtml.Remove(divs.InnerHtml.Length - 2);
+                        wrapper.InnerHtml = wrapper.InnerHtml.Remove(wrapper.InnerHtml.Length - 2);
                     }
 
-                    divs.ParentNode.RemoveChild(divs, true);
-                    divs = doc.DocumentNode.Descendants().FirstOrDefault(n => n.NodeType == HtmlNodeType.Element &&
+                    wrapper.ParentNode.RemoveChild(wrapper, true);
+                    wrapper = doc.DocumentNode.Descendants().FirstOrDefault(n => n.NodeType == HtmlNodeType.Element &&
                                                                             n.Name == "div" &&
                                                                             !(n.Attributes.Count(nd => {
                                                                                 return nd.Name == "name" &&
@@ -138,10 +138,10 @@ namespace TalmeRia.StringUtilities
             }
 
 
-            var testStream = new MemoryStream();
-            doc.Save(testStream, Encoding.Unicode);
-            StreamReader reader = new StreamReader(testStream);
-            testStream.Position = 0;
+            var stream = new MemoryStream();
+            doc.Save(stream, Encoding.Unicode);
+            StreamReader reader = new StreamReader(stream);
+            stream.Position = 0;
             return reader.ReadToEnd();
         }
 
@@ -205,15 +205,15 @@ namespace TalmeRia.StringUtilities
             {
                 foreach (Match item in matches)
                 {
-                    var logo = item.Groups.Cast<Group>().Last(l => !string.IsNullOrWhiteSpace(l.Value)).ToString();
+                    var itemText = item.Groups.Cast<Group>().Last(l => !string.IsNullOrWhiteSpace(l.Value)).ToString();
 
-                    if (String.IsNullOrWhiteSpace(logo) || logo == "<br>") continue;
+                    if (String.IsNullOrWhiteSpace(itemText) || itemText == "<br>") continue;
                     if (parentMatch.Value.Contains("</span>"))
                     {
 
-                        logo = Regex.Replace(logo, generalTagRegex, "");
+                        itemText = Regex.Replace(itemText, generalTagRegex, "");
                         var bulletStrBuilder = new StringBuilder();
-                        MatchCollection bullets = Regex.Matches(logo, @"\S*");
+                        MatchCollection bullets = Regex.Matches(itemText, @"\S*");
                         foreach (var bullet in bullets)
                         {
                             if (!string.IsNullOrWhiteSpace(bullet.ToString()))
@@ -221,9 +221,9 @@ namespace TalmeRia.StringUtilities
                                 bulletStrBuilder.Append($"{bullet} ");
                             }
                         }
-                        logo = bulletStrBuilder.ToString();
+                        itemText = bulletStrBuilder.ToString();
                     }
-                    sb.Append(prepend + logo.Trim().Replace("&nbsp;", " ") + append);
+                    sb.Append(prepend + itemText.Trim().Replace("&nbsp;", " ") + append);
                 }
                 sb.Append(Environment.NewLine);
                 return html.Replace(parentMatch.ToString(), sb.ToString());
@@ -234,7 +234,7 @@ namespace TalmeRia.StringUtilities
                 var markdownStr = html;
                 foreach (Match item in matches)
                 {
-                    var wreckId = item.Groups.Cast<Group>().FirstOrDefault(f => Int32.TryParse(f.Value, out var x))?.ToString() ?? "";
+                    var wreckId = item.Groups.Cast<Group>().FirstOrDefault(f => Int32.TryParse(f.Value, out _))?.ToString() ?? "";
                     if (String.IsNullOrWhiteSpace(wreckId) || wreckId == "<br>") continue;
                     markdownStr = markdownStr.Replace(item.ToString(), prepend + wreckId.Trim());
                 }
@@ -274,8 +274,8 @@ namespace TalmeRia.StringUtilities
             {
                 if (m.Success && m.Groups.Count >= 1)
                 {
-                    var logo = m.Groups[1].Value;
-                    html = html.Replace(logo, await logo.ConvertToLocalImage());
+                    var imageSource = m.Groups[1].Value;
+                    html = html.Replace(imageSource, await imageSource.ConvertToLocalImage());
                 }
             }
             return html;
