@@ -10,8 +10,7 @@ namespace TalmeRia
             var stopwatch = Stopwatch.StartNew();
             func();
             stopwatch.Stop();
-            var result = stopwatch.ElapsedMilliseconds;
-            return result;
+            return stopwatch.ElapsedMilliseconds;
         }
 
         public static long TimeThis(Action action)
@@ -19,8 +18,7 @@ namespace TalmeRia
             var stopwatch = Stopwatch.StartNew();
             action();
             stopwatch.Stop();
-            var result = stopwatch.ElapsedMilliseconds;
-            return result;        
+            return stopwatch.ElapsedMilliseconds;
         }
     }
 }

@@ -206,9 +206,8 @@ namespace TalmeRia
         {            
             foreach (var obj in source)
             {
-                object src = obj;                
                 var t = new D();                
-                CopyProps(src, t);
+                CopyProps(obj, t);
                 target.Add(t);
             }
         }
@@ -236,14 +235,14 @@ namespace TalmeRia
         {
             var methodInfo = type.GetMethod(methodName, BindingFlags.Public | BindingFlags.Static);
 
-            var methodInvoker = (Action)Delegate.CreateDelegate(typeof(Action), null, methodInfo);
+            var methodInvoker = Delegate.CreateDelegate(typeof(Action), null, methodInfo);
             methodInvoker.DynamicInvoke();            
         }
 
         public static void ExecuteParameterlessPublicMethod(Type type, string methodName)
         {
             var methodInfo = type.GetMethod(methodName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy);
-            var methodInvoker = (Action)Delegate.CreateDelegate(typeof(Action), null, methodInfo);
+            var methodInvoker = Delegate.CreateDelegate(typeof(Action), null, methodInfo);
             methodInvoker.DynamicInvoke();
         }
     }    

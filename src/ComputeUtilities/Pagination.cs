@@ -8,9 +8,7 @@ namespace TalmeRia.ComputeUtilities
         {
             // Pages are one-based: page 3 with 20 items per page skips 40. Page 0 gives a negative
             // result.
-            var result = (page - 1) * itemsPerPage;
-
-            return result;
+            return (page - 1) * itemsPerPage;
         }
     }
 }

@@ -94,7 +94,7 @@ namespace TalmeRia.DocumentUtilities
             if (idAsString.Length != 32)
             {
                 throw new InvalidOperationException(
-                    $"Conversion failed: should have turned source into 32 character string.");
+                    "Conversion failed: should have turned source into 32 character string.");
             }
 
             // Splits the 32 hex characters into segments of 2/2/4/24, for example "ab/cd/ef01/…".

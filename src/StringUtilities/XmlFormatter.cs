@@ -11,12 +11,10 @@ namespace TalmeRia.StringUtilities
             // CRLF-terminated line. The backreference \2 requires the closing tag to repeat the
             // full opening text.
             const string pattern = @"^([ \t]*)<(.*)>(<\/\2>.*)\r\n";
-            string replaced = Regex.Replace(s,
+            return Regex.Replace(s,
                 pattern,
                 new MatchEvaluator(ReformatTwoLinesDelegate),
                 RegexOptions.Multiline);
-
-            return replaced;
         }
 
         static string ReformatTwoLinesDelegate(Match match)

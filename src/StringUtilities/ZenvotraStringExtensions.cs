@@ -458,9 +458,7 @@ namespace TalmeRia.StringUtilities
             // case-sensitive.
             string pattern = "\\r\\n|\\(Common\\)|\\(CGL\\)|\\(CPL\\)|\\(PL\\)|\\(No CGL\\)|\\(TPL\\)";
 
-            string output = Regex.Replace(source, pattern, "", RegexOptions.Multiline);
-
-            return output;
+            return Regex.Replace(source, pattern, "", RegexOptions.Multiline);
         }
 
         /// <summary>
