@@ -25,7 +25,7 @@ namespace TalmeRia.StringUtilities
 
             foreach (var c in source)
             {
-                if ((quote == '\0') && stringBounds.Contains(c))
+                if ((quote == MyNull) && stringBounds.Contains(c))
                 {
                     // opening quote: close the current chunk and start a string chunk
                     quote = c;
