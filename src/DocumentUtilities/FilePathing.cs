@@ -52,7 +52,7 @@ namespace TalmeRia.DocumentUtilities
 
         public static string GetUploadFilePattern(string fileName)
         {
-            // Matches timestamped copies made by CreateDirectoryAndGetFullName that end with the
+            // Matches copies named with CreateDirectoryAndGetFullName's timestamp that end with an
             // extra ".up" suffix.
             return Path.GetFileNameWithoutExtension(fileName) + " at*" + Path.GetExtension(fileName) + ".up";
         }

@@ -512,8 +512,8 @@ namespace TalmeRia.StringUtilities
             }
 
             // The type name must contain "Api" at a word boundary; the group before it becomes the
-            // route prefix. When nothing matches, Groups.Count is still above one, so the result
-            // is "/caller", not "Null".
+            // route prefix. When nothing matches, Groups holds only the whole-match group, so the
+            // result is "Null".
             string pattern = "(\\w*)Api\\b";
             var match = Regex.Match(type.GetType().Name, pattern);
             if(match.Groups.Count > 1)
