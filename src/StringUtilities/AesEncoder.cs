@@ -28,9 +28,9 @@ namespace TalmeRia.StringUtilities
             byte[] encrypted;
             using (var cipher = new T())
             {
-                var _passwordBytes =
+                var passwordBytes =
                     new PasswordDeriveBytes(password, saltBytes, _hash, _iterations);
-                var keyBytes = _passwordBytes.GetBytes(_keySize / 8);
+                var keyBytes = passwordBytes.GetBytes(_keySize / 8);
 
                 cipher.Mode = CipherMode.CBC;
 
@@ -63,8 +63,8 @@ namespace TalmeRia.StringUtilities
 
             using (var cipher = new T())
             {
-                var _passwordBytes = new PasswordDeriveBytes(password, saltBytes, _hash, _iterations);
-                var keyBytes = _passwordBytes.GetBytes(_keySize / 8);
+                var passwordBytes = new PasswordDeriveBytes(password, saltBytes, _hash, _iterations);
+                var keyBytes = passwordBytes.GetBytes(_keySize / 8);
 
                 cipher.Mode = CipherMode.CBC;
 

@@ -398,15 +398,15 @@ namespace TalmeRia.StringUtilities
         /// </summary>
         public static string EliminateExcessWhiteSpace(this string str)
         {
-            var previous = str;
-            var decrimentalToRemove = "";
+            var current = str;
+            var beforePass = "";
             do
             {
-                decrimentalToRemove = previous;
-                previous = previous.Replace("  ", " ");
-            } while (previous != decrimentalToRemove);
+                beforePass = current;
+                current = current.Replace("  ", " ");
+            } while (current != beforePass);
 
-            return previous.Trim();
+            return current.Trim();
         }
 
         /// <summary>
