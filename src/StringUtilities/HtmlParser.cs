@@ -159,12 +159,12 @@ namespace TalmeRia.StringUtilities
             MatchCollection wreck = Regex.Matches(html, wreckRegex);
             html = ReplaceMatchesWithRyverFormatting(html, wreck, RyverMessageParser.Wreck, "#WRECK-");
 
-            var liParser = @"<ol.*?>((?s:.+?))<\/ol.+?|<ul.*?>((?s:.+?))<\/ul.+?";
-            MatchCollection numbers = Regex.Matches(html, liParser);
-            foreach (Match match in numbers)
+            var listParser = @"<ol.*?>((?s:.+?))<\/ol.+?|<ul.*?>((?s:.+?))<\/ul.+?";
+            MatchCollection lists = Regex.Matches(html, listParser);
+            foreach (Match match in lists)
             {
-                MatchCollection anything = Regex.Matches(match.ToString(), @"<li.*?>((?s:.+?))<\/li.+?");
-                html = ReplaceMatchesWithRyverFormatting(html, anything, match);
+                MatchCollection listItems = Regex.Matches(match.ToString(), @"<li.*?>((?s:.+?))<\/li.+?");
+                html = ReplaceMatchesWithRyverFormatting(html, listItems, match);
             }
 
             html = html.Replace("</div>", Environment.NewLine).Replace("<br>", Environment.NewLine).Replace("&nbsp;", Environment.NewLine);
